@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Audio;
+using ProjectMercury;
 using ProjectMercury.Emitters;
 using ProjectMercury.Renderers;
 using ProjectMercury.Modifiers;
