@@ -83,7 +83,7 @@ namespace BrideBex.Tests
             SplashSeconds = Clock.Elapsed.TotalSeconds;
         }
 
-        public static void Run(IEnumerable Script, int Seconds = 120)
+        public static void Run(IEnumerable Script, int Seconds = 60)
         {
             Start();
             RunScript(Script, Seconds);
@@ -103,10 +103,10 @@ namespace BrideBex.Tests
 
         public static void Run(Action Step)
         {
-            Run(Once(Step));
+            Run(Do(Step));
         }
 
-        static IEnumerable Once(Action Step)
+        public static IEnumerable Do(Action Step)
         {
             Step();
             yield break;
@@ -129,14 +129,18 @@ namespace BrideBex.Tests
             }
         }
 
-        /// <summary>Shows one machine at rest, as the slides leave it, unlocked or in trial.</summary>
+        /// <summary>Shows one machine at rest, as the slides leave it, unlocked or in trial, with its reels to stop at Stops.</summary>
         public static cSlotGame Show(int Index, Game1.GameTypes Type, bool Trial, int Bet, params int[] Stops)
         {
             for (int i = 0; i < Game.Machines.Length; i++)
             {
+                Game.Machines[i].ReelSpinning1 = Game.Machines[i].ReelSpinning2 = Game.Machines[i].ReelSpinning3 = false;
+                Game.Machines[i].RespinTimer = 0;
                 Game.Machines[i].Visible = i == Index;
                 Game.Machines[i].ScreenPosition.X = 0;
             }
+            cSlotGame.CanSpin = true;
+            cSlotGame.WinCoins = 0;
             Game.CurrentMachine = Index;
             Game1.CurrentGame = Type;
             Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = Trial;
