@@ -19,8 +19,6 @@ namespace BrideBex
         public static GraphicsDeviceManager graphics;
         public static SpriteBatch spriteBatch;
         public static ContentManager ContentManager;
-        public static AudioEngine audioEngine;
-        public static WaveBank waveBank;
         public static SoundBank soundBank;
 
         public static PlayerIndex CurrentController = PlayerIndex.One;
@@ -31,6 +29,9 @@ namespace BrideBex
         public static GamePadState CurrentGamePadState, LastGamePadState;
         public static bool ExitGame;
 #endregion
+
+        AudioEngine audioEngine;
+        WaveBank waveBank;
 
         public cMiroLioSplash Splash;
         public cSlotGame[] Machines;
