@@ -88,32 +88,25 @@ namespace BrideBex.Tests
         [Fact]
         public void TrialLocksEveryMachineButTheIntroAndStartOpensTheMarketplace()
         {
-            try
+            IEnumerable Script()
             {
-                IEnumerable Script()
-                {
-                    cSlotGame Rodeo = GameHost.Show(1, Game1.GameTypes.Rodeo, true, 1, 1, 1, 1);
-                    Guide.IsVisible = false;
-                    int Before = cSlotGame.Tickets;
-                    yield return Pad.Tap(Pad.A);
-                    yield return Pad.Tap(Pad.X);
-                    Assert.False(Rodeo.ReelSpinning1);
-                    Assert.Equal(Before, cSlotGame.Tickets);
-                    Assert.Equal(1, cSlotGame.Bet);
+                cSlotGame Rodeo = GameHost.Show(1, Game1.GameTypes.Rodeo, true, 1, 1, 1, 1);
+                Guide.IsVisible = false;
+                int Before = cSlotGame.Tickets;
+                yield return Pad.Tap(Pad.A);
+                yield return Pad.Tap(Pad.X);
+                Assert.False(Rodeo.ReelSpinning1);
+                Assert.Equal(Before, cSlotGame.Tickets);
+                Assert.Equal(1, cSlotGame.Bet);
 
-                    yield return Pad.Tap(Pad.Start);
-                    Assert.True(Guide.IsVisible);
+                yield return Pad.Tap(Pad.Start);
+                Assert.True(Guide.IsVisible);
 
-                    Guide.SimulateTrialMode = false;
-                    yield return MachineTests.Spin(Rodeo, Pad.A);
-                    Assert.Equal(Before - 1, cSlotGame.Tickets);
-                }
-                GameHost.Run(Script());
+                Guide.SimulateTrialMode = false;
+                yield return MachineTests.Spin(Rodeo, Pad.A);
+                Assert.Equal(Before - 1, cSlotGame.Tickets);
             }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
-            }
+            GameHost.Run(Script());
         }
 
         [Fact]
@@ -132,14 +125,7 @@ namespace BrideBex.Tests
                 yield return GameHost.Until(() => Rodeo.ReelSpinning3);
                 yield return GameHost.Until(() => cSlotGame.CanSpin);
             }
-            try
-            {
-                GameHost.Run(Script());
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
-            }
+            GameHost.Run(Script());
 
             Assert.Equal(Before - 1, BeforeRespin);
             Assert.False(Rodeo.ReSpin);

@@ -29,18 +29,6 @@ namespace BrideBex.Tests
             yield return GameHost.Until(() => Machine.ReelSpinning1, Pad.A);
         }
 
-        void Play(IEnumerable Script, int Seconds = 60)
-        {
-            try
-            {
-                GameHost.Run(Script, Seconds);
-            }
-            finally
-            {
-                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
-            }
-        }
-
         [Fact]
         public void FishThreeChestsPayTheirSumTimesTheBet()
         {
@@ -62,7 +50,7 @@ namespace BrideBex.Tests
                 Assert.Equal(Machine.Minigame.WinAmount * Bet, cSlotGame.WinCoins);
                 yield return PaidOut();
             }
-            Play(Script());
+            GameHost.Run(Script());
             Assert.Equal(AfterBet + WinAmount * Bet - Bet, cSlotGame.Tickets);
         }
 
@@ -75,7 +63,7 @@ namespace BrideBex.Tests
                 yield return GameHost.Until(() => cSlotGame.WinCoins > 0, Pad.A);
                 yield return PaidOut();
             }
-            Play(Script());
+            GameHost.Run(Script());
             Assert.True(WinAmount > 0);
             Assert.Equal(AfterBet + WinAmount * Bet - Bet, cSlotGame.Tickets);
         }
@@ -89,7 +77,7 @@ namespace BrideBex.Tests
                 yield return GameHost.Until(() => cSlotGame.WinCoins > 0, Pad.A);
                 yield return PaidOut();
             }
-            Play(Script(), 240);
+            GameHost.Run(Script(), 240);
             Assert.True(WinAmount > 0);
             Assert.Equal(AfterBet + WinAmount - Bet, cSlotGame.Tickets);
         }
