@@ -213,7 +213,7 @@ namespace BrideBex
         public override void Update(GameTime gameTime)
         {                
             ChestBubblesParticles.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
-            if (cSlotGame.WinCoins > 0)
+            if (cSlotGame.WinCoins > 0 || CurrentRow == 3)
             {
                 return;
             }
@@ -283,11 +283,11 @@ namespace BrideBex
                 }
                 else if (ShotGlassAmount[(CurrentRow * 5) + MarkerNumber] == 0)
                 {
-                    WinAmount += ShotGlassAmount[(CurrentRow * 5)];
-                    WinAmount += ShotGlassAmount[(CurrentRow * 5)+1];
-                    WinAmount += ShotGlassAmount[(CurrentRow * 5)+2];
-                    WinAmount += ShotGlassAmount[(CurrentRow * 5)+3];
-                    WinAmount += ShotGlassAmount[(CurrentRow * 5)+4];
+                    WinAmount += Math.Max(0, ShotGlassAmount[(CurrentRow * 5)]);
+                    WinAmount += Math.Max(0, ShotGlassAmount[(CurrentRow * 5)+1]);
+                    WinAmount += Math.Max(0, ShotGlassAmount[(CurrentRow * 5)+2]);
+                    WinAmount += Math.Max(0, ShotGlassAmount[(CurrentRow * 5)+3]);
+                    WinAmount += Math.Max(0, ShotGlassAmount[(CurrentRow * 5)+4]);
                     ShotGlassOpened[(CurrentRow * 5)] = true;
                     ShotGlassOpened[(CurrentRow * 5)+1] = true;
                     ShotGlassOpened[(CurrentRow * 5)+2] = true;

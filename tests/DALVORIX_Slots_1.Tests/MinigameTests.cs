@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Reflection;
 using Xunit;
 
 namespace BrideBex.Tests
@@ -7,11 +9,12 @@ namespace BrideBex.Tests
     [Collection("4 Minigames")]
     public class MinigameTests
     {
-        int Bet = 2, AfterBet, WinAmount;
+        int Bet = 2, AfterBet, WinAmount, Stop1;
         cSlotGame Machine;
 
         IEnumerable StartBonus(int Index, Game1.GameTypes Type, int Stop1)
         {
+            this.Stop1 = Stop1;
             Machine = GameHost.Show(Index, Type, false, Bet, Stop1, Stop1, 0);
             yield return GameHost.Until(() => Machine.ReelSpinning3, Pad.A);
             AfterBet = cSlotGame.Tickets;
@@ -19,14 +22,34 @@ namespace BrideBex.Tests
             Assert.True(cSlotGame.PayTableFadeOut);
         }
 
+        /// <summary>
+        /// Counts the payout, then at once presses A and right while the paytable slides back, with reel stops
+        /// that would end a spin before it is back; once it is back, A spins again.
+        /// </summary>
         IEnumerable PaidOut()
         {
             yield return GameHost.Until(() => cSlotGame.WinCoins > 0);
             WinAmount = Machine.Minigame.WinAmount;
-            yield return GameHost.Until(() => !Machine.Minigame.Playing);
+            Machine.RandomReelPosition = new ScriptedRandom(new[] { Stop1 + 12, Stop1 + 10, 9 });
+            yield return GameHost.Until(() => cSlotGame.WinCoins == 0);
+            yield return Pad.Tap(Pad.A);
+            yield return Pad.Tap(Pad.DPadRight);
+            yield return GameHost.Until(() => !Machine.Minigame.Playing && !Machine.ReelSpinning3);
             Assert.Equal(Machine.TableStopY, Machine.PaytablePosition.Y);
             Assert.True(cSlotGame.CanSpin);
             yield return GameHost.Until(() => Machine.ReelSpinning1, Pad.A);
+        }
+
+        T Glasses<T>(string Name)
+        {
+            return (T)Machine.Minigame.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Machine.Minigame);
+        }
+
+        /// <summary>Moves the marker right to glass Column of the current row and opens it.</summary>
+        IEnumerable Open(int Column)
+        {
+            yield return GameHost.Until(() => Glasses<int>("MarkerNumber") == Column, Pad.DPadRight);
+            yield return Pad.Tap(Pad.A);
         }
 
         [Fact]
@@ -55,16 +78,43 @@ namespace BrideBex.Tests
         }
 
         [Fact]
-        public void CocktailGlassesPayWhatWasWonTimesTheBet()
+        public void CocktailThreeRowsWithoutAnEndPayTheirGlassesTimesTheBet()
+        {
+            int Total = 0;
+            IEnumerable Script()
+            {
+                yield return StartBonus(0, Game1.GameTypes.Intro, 11);
+                int[] Amounts = Glasses<int[]>("ShotGlassAmount");
+                for (int Row = 0; Row < 3; Row++)
+                {
+                    int Column = Array.FindIndex(Amounts, Row * 5, 5, Amount => Amount > 0) - Row * 5;
+                    Total += Amounts[Row * 5 + Column];
+                    yield return Open(Column);
+                }
+                Assert.Equal(Total * Bet, cSlotGame.WinCoins);
+                yield return PaidOut();
+            }
+            GameHost.Run(Script());
+            Assert.Equal(AfterBet + Total * Bet - Bet, cSlotGame.Tickets);
+        }
+
+        [Fact]
+        public void CocktailRowGlassPaysItsRowsAmountsAndAnEndGlassPaysWhatWasWon()
         {
             IEnumerable Script()
             {
                 yield return StartBonus(0, Game1.GameTypes.Intro, 11);
-                yield return GameHost.Until(() => cSlotGame.WinCoins > 0, Pad.A);
+                int[] Amounts = Glasses<int[]>("ShotGlassAmount");
+                new[] { 0, 60, -2, -2, 100 }.CopyTo(Amounts, 5);
+                int First = Array.Find(Amounts, Amount => Amount > 0);
+                yield return Open(Array.IndexOf(Amounts, First));
+                yield return Open(0);
+                Assert.Equal(First + 160, Machine.Minigame.WinAmount);
+                yield return Open(Array.IndexOf(Amounts, -2, 10) - 10);
+                Assert.Equal((First + 160) * Bet, cSlotGame.WinCoins);
                 yield return PaidOut();
             }
             GameHost.Run(Script());
-            Assert.True(WinAmount > 0);
             Assert.Equal(AfterBet + WinAmount * Bet - Bet, cSlotGame.Tickets);
         }
 

@@ -767,6 +767,7 @@ namespace BrideBex
                     PaytablePosition.Y = TableStopY;
                     PayTableFadeIn = false;
                     Minigame.Playing = false;
+                    CanSpin = true;
                 }
             }
             #endregion
@@ -961,7 +962,7 @@ namespace BrideBex
 
                     if (WinCoins == 0)
                     {
-                        CanSpin = true;
+                        CanSpin = !Minigame.Playing;
                         JackpotLoop.Stop(AudioStopOptions.AsAuthored);
                         JackpotLoop.Dispose();
                         JackpotLoop = null;
