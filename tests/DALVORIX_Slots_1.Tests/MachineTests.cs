@@ -63,11 +63,11 @@ namespace BrideBex.Tests
         }
 
         [Fact]
-        public void ShouldersSlideTheNextMachineInFromTheRightAndThePreviousFromTheLeft()
+        public void ShouldersSlideTheNextMachineInFromTheRightAndThePreviousFromTheLeftAndTrialStillPlaysTheFirst()
         {
             IEnumerable Script()
             {
-                GameHost.Show(0, Game1.GameTypes.Intro, true, 1);
+                GameHost.Show(0, Game1.GameTypes.Intro, true, 1, 11, 11, 11);
                 cSlotGame Cocktail = GameHost.Game.Machines[0], Rodeo = GameHost.Game.Machines[1];
 
                 yield return GameHost.Until(() => Rodeo.Visible, Pad.RightShoulder);
@@ -81,6 +81,19 @@ namespace BrideBex.Tests
                 yield return GameHost.Until(() => !Rodeo.Visible);
                 Assert.Equal(0, Cocktail.ScreenPosition.X);
                 Assert.Equal(Game1.GameTypes.Cocktail, Game1.CurrentGame);
+
+                int Before = cSlotGame.Tickets;
+                yield return Pad.Tap(Pad.A);
+                Assert.True(Cocktail.ReelSpinning3);
+                Assert.Equal(Before - 1, cSlotGame.Tickets);
+                yield return GameHost.Until(() => cSlotGame.CanSpin);
+
+                yield return GameHost.Until(() => Rodeo.Visible, Pad.RightShoulder);
+                yield return GameHost.Until(() => !Cocktail.Visible);
+                Assert.Equal(Game1.GameTypes.Rodeo, Game1.CurrentGame);
+                yield return Pad.Tap(Pad.A);
+                Assert.False(Rodeo.ReelSpinning1);
+                Assert.Equal(Before - 1, cSlotGame.Tickets);
             }
             GameHost.Run(Script());
         }

@@ -13,7 +13,7 @@ namespace BrideBex
     /// </summary>
     class Game1 : Game
     {
-        public enum GameTypes { Intro, Rodeo, Fish, Cocktail }
+        public enum GameTypes { Intro, Rodeo, Fish, Cocktail = Intro }
 
 #region Shared State
         public static GraphicsDeviceManager graphics;
