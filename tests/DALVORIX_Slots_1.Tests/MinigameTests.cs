@@ -9,12 +9,11 @@ namespace BrideBex.Tests
     [Collection("4 Minigames")]
     public class MinigameTests
     {
-        int Bet = 2, AfterBet, WinAmount, Stop1;
+        int Bet = 2, AfterBet, WinAmount;
         cSlotGame Machine;
 
         IEnumerable StartBonus(int Index, Game1.GameTypes Type, int Stop1)
         {
-            this.Stop1 = Stop1;
             Machine = GameHost.Show(Index, Type, false, Bet, Stop1, Stop1, 0);
             yield return GameHost.Until(() => Machine.ReelSpinning3, Pad.A);
             AfterBet = cSlotGame.Tickets;
@@ -30,7 +29,7 @@ namespace BrideBex.Tests
         {
             yield return GameHost.Until(() => cSlotGame.WinCoins > 0);
             WinAmount = Machine.Minigame.WinAmount;
-            Machine.RandomReelPosition = new ScriptedRandom(new[] { Stop1 + 12, Stop1 + 10, 9 });
+            Machine.RandomReelPosition = new ScriptedRandom(new[] { Machine.ReelPosition[0] + 12, Machine.ReelPosition[1] + 10, 9 });
             yield return GameHost.Until(() => cSlotGame.WinCoins == 0);
             yield return Pad.Tap(Pad.A);
             yield return Pad.Tap(Pad.DPadRight);
