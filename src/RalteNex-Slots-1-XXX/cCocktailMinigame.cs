@@ -213,7 +213,7 @@ namespace BrideBex
         public override void Update(GameTime gameTime)
         {                
             ChestBubblesParticles.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
-            if (cSlotGame.WinCoins > 0 || CurrentRow == 3)
+            if (cSlotGame.WinCoins > 0 || cSlotGame.PayTableFadeIn)
             {
                 return;
             }

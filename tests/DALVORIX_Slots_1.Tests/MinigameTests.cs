@@ -22,8 +22,8 @@ namespace BrideBex.Tests
         }
 
         /// <summary>
-        /// Counts the payout, then at once presses A and right while the paytable slides back, with reel stops
-        /// that would end a spin before it is back; once it is back, A spins again.
+        /// Counts the payout, then at once presses right and A while the paytable slides back, with reel stops
+        /// that would end a spin before it is back; once it is back, the bonus has paid once and A spins again.
         /// </summary>
         IEnumerable PaidOut()
         {
@@ -31,10 +31,11 @@ namespace BrideBex.Tests
             WinAmount = Machine.Minigame.WinAmount;
             Machine.RandomReelPosition = new ScriptedRandom(new[] { Machine.ReelPosition[0] + 12, Machine.ReelPosition[1] + 10, 9 });
             yield return GameHost.Until(() => cSlotGame.WinCoins == 0);
-            yield return Pad.Tap(Pad.A);
             yield return Pad.Tap(Pad.DPadRight);
+            yield return Pad.Tap(Pad.A);
             yield return GameHost.Until(() => !Machine.Minigame.Playing && !Machine.ReelSpinning3);
             Assert.Equal(Machine.TableStopY, Machine.PaytablePosition.Y);
+            Assert.Equal(WinAmount, Machine.Minigame.WinAmount);
             Assert.True(cSlotGame.CanSpin);
             yield return GameHost.Until(() => Machine.ReelSpinning1, Pad.A);
         }

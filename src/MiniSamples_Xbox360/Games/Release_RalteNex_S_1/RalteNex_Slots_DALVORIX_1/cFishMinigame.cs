@@ -196,7 +196,7 @@ namespace BrideBex
             BubblesParticles.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
             ChestBubblesParticles.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
 
-            if (cSlotGame.WinCoins > 0)
+            if (cSlotGame.WinCoins > 0 || cSlotGame.PayTableFadeIn)
             {
                 return;
             }
