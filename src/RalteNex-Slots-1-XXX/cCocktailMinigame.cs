@@ -171,7 +171,7 @@ namespace BrideBex
             ShotGlassText[PosR] = "Row";
 
             PosR = Rnd.Next(5);
-            while (ShotGlassAmount[5 + PosR] < 0)
+            while (ShotGlassAmount[5 + PosR] <= 0)
             {
                 PosR = Rnd.Next(5);
             }
@@ -179,7 +179,7 @@ namespace BrideBex
             ShotGlassText[5 + PosR] = "End";
 
             PosR = Rnd.Next(5);
-            while (ShotGlassAmount[5 + PosR] < 0)
+            while (ShotGlassAmount[5 + PosR] <= 0)
             {
                 PosR = Rnd.Next(5);
             }

@@ -105,6 +105,11 @@ namespace BrideBex.Tests
             {
                 yield return StartBonus(0, Game1.GameTypes.Intro, 11);
                 int[] Amounts = Glasses<int[]>("ShotGlassAmount");
+                for (int Draw = 0; Draw < 50; Draw++)
+                {
+                    ((cCocktailMinigame)Machine.Minigame).SetupAmounts();
+                    Assert.Contains(0, new ArraySegment<int>(Amounts, 5, 5));
+                }
                 new[] { 0, 60, -2, -2, 100 }.CopyTo(Amounts, 5);
                 int First = Array.Find(Amounts, Amount => Amount > 0);
                 yield return Open(Array.IndexOf(Amounts, First));
