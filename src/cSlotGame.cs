@@ -144,15 +144,15 @@ namespace BrideBex
             ReelPosition[2] = ReelStopPosition[2];
         }
 
-        void UpdateReel(int Bob, int Reel)
+        void DrawReel(int ShapeNumber, int Position)
         {
             int ShapeM1, Shape, ShapeP1;
             int ReelOffset;
-            int PosX;
-            int PosYOffset;
+            int PosY;
+            int ReelIndex;
             int PosXOffset;
 
-            Shape = Reel / 2;
+            Shape = Position / 2;
             ShapeM1 = Shape - 1;
             if (ShapeM1 < 0)
             {
@@ -165,52 +165,52 @@ namespace BrideBex
             }
 
             ReelOffset = 0;
-            if ((Reel % 2) == 0)
+            if ((Position % 2) == 0)
             {
                 ReelOffset = 60;
             }
 
-            PosYOffset = 0;
+            ReelIndex = 0;
             PosXOffset = 727;
-            if (ReelSpinning1 && Bob == 1)
+            if (ReelSpinning1 && ShapeNumber == 1)
             {
                 ReelOffset += SmoothSpin;
             }
-            if (ReelSpinning2 && Bob == 4)
+            if (ReelSpinning2 && ShapeNumber == 4)
             {
                 ReelOffset += SmoothSpin;
             }
-            if (ReelSpinning3 && Bob == 7)
+            if (ReelSpinning3 && ShapeNumber == 7)
             {
                 ReelOffset += SmoothSpin;
             }
-            if (Bob == 4)
+            if (ShapeNumber == 4)
             {
-                PosYOffset = 1;
+                ReelIndex = 1;
                 PosXOffset = 864;
             }
-            if (Bob == 7)
+            if (ShapeNumber == 7)
             {
-                PosYOffset = 2;
+                ReelIndex = 2;
                 PosXOffset = 998;
             }
 
-            ShapeM1 = (int)Order[PosYOffset, ShapeM1 * 2];
-            Shape = (int)Order[PosYOffset, Shape * 2];
-            ShapeP1 = (int)Order[PosYOffset, ShapeP1 * 2];
+            ShapeM1 = (int)Order[ReelIndex, ShapeM1 * 2];
+            Shape = (int)Order[ReelIndex, Shape * 2];
+            ShapeP1 = (int)Order[ReelIndex, ShapeP1 * 2];
 
-            PosX = ReelOffset + 438 + 60 - 120 - 21;
+            PosY = ReelOffset + 438 + 60 - 120 - 21;
             int ShapeHeight = 120;
             ReelShapePosition.X = PosXOffset;
-            ReelShapePosition.Y = PosX - ShapeHeight;
+            ReelShapePosition.Y = PosY - ShapeHeight;
             Game1.spriteBatch.Draw(ReelShapes[ShapeM1], ReelShapePosition + ScreenPosition, Color.White);
-            Bob++;
+            ShapeNumber++;
             ReelShapePosition.X = PosXOffset;
-            ReelShapePosition.Y = PosX;
+            ReelShapePosition.Y = PosY;
             Game1.spriteBatch.Draw(ReelShapes[Shape], ReelShapePosition + ScreenPosition, Color.White);
-            Bob++;
+            ShapeNumber++;
             ReelShapePosition.X = PosXOffset;
-            ReelShapePosition.Y = PosX + ShapeHeight;
+            ReelShapePosition.Y = PosY + ShapeHeight;
             Game1.spriteBatch.Draw(ReelShapes[ShapeP1], ReelShapePosition + ScreenPosition, Color.White);
         }
 
@@ -218,9 +218,9 @@ namespace BrideBex
         {
    #region Slots
             Game1.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
-            UpdateReel(1, ReelPosition[0]);
-            UpdateReel(4, ReelPosition[1]);
-            UpdateReel(7, ReelPosition[2]);
+            DrawReel(1, ReelPosition[0]);
+            DrawReel(4, ReelPosition[1]);
+            DrawReel(7, ReelPosition[2]);
 
             Game1.spriteBatch.End();
 
@@ -282,9 +282,6 @@ namespace BrideBex
             ReelSpinning1 = true;
             ReelSpinning2 = true;
             ReelSpinning3 = true;
-            ReelStopPosition[0] = -1;
-            ReelStopPosition[1] = -1;
-            ReelStopPosition[2] = -1;
             ReelStopPosition[0] = GetReelStop(1);
             ReelStopPosition[1] = -1;
             ReelStopPosition[2] = -1;
@@ -292,30 +289,30 @@ namespace BrideBex
             JustMoveCount = 12 + (RandomReelPosition.Next(12));
         }
 
-        int a;
+        int Stop;
         ReelTypes Type;
         int Count;
         int WildCount;
 
         private int GetReelStop(int reel)
         {
-            a = RandomReelPosition.Next(25);
-            Type = Order[reel - 1, a];
+            Stop = RandomReelPosition.Next(25);
+            Type = Order[reel - 1, Stop];
 
-            if (a % 2 == 1) //BlankReel
+            if (Stop % 2 == 1) //BlankReel
             {
-                return a;
+                return Stop;
             }
 
             if (Type == ReelTypes.REEL_ClownMiniGame)
             {
                 if (RandomReelPosition.Next(3) == 0)
                 {
-                    return a;
+                    return Stop;
                 }
                 else
                 {
-                    a++;
+                    Stop++;
                 }
             }
 
@@ -323,11 +320,11 @@ namespace BrideBex
             {
                 if (RandomReelPosition.Next(3) == 1)
                 {
-                    return a;
+                    return Stop;
                 }
                 else
                 {
-                    a++;
+                    Stop++;
                 }
             }
             
@@ -335,15 +332,15 @@ namespace BrideBex
             {
                 if (RandomReelPosition.Next(2) == 0)
                 {
-                    return a;
+                    return Stop;
                 }
                 else
                 {
-                    a++;
+                    Stop++;
                 }
             }
 
-            return a;
+            return Stop;
         }
         int JustMoveCount;
         private void UpdateSpin()
