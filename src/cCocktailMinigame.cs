@@ -117,11 +117,11 @@ namespace BrideBex
                 FadeBubbles.Ultimate = 0.05f;
                 ChestBubblesParticles.Modifiers.Add(FadeBubbles);
 
-                ProjectMercury.Modifiers.LinearGravityModifier M1;
+                ProjectMercury.Modifiers.LinearGravityModifier DropBubbles;
 
-                M1 = new ProjectMercury.Modifiers.LinearGravityModifier();
-                M1.Gravity = new Vector2(0, 50);
-                ChestBubblesParticles.Modifiers.Add(M1);
+                DropBubbles = new ProjectMercury.Modifiers.LinearGravityModifier();
+                DropBubbles.Gravity = new Vector2(0, 50);
+                ChestBubblesParticles.Modifiers.Add(DropBubbles);
                 
                 ChestBubblesParticles.ParticleTexture = Game1.ContentManager.Load<Texture2D>("CocktailSlots\\BalloonBurst");
                 ChestBubblesParticles.ParticleTextureAssetName = "Content\\CocktailSlots\\BalloonBurst";
@@ -277,8 +277,7 @@ namespace BrideBex
                     BackgroundMusic.Stop(AudioStopOptions.AsAuthored);                    
                     BackgroundMusic.Dispose();
                     BackgroundMusic = null;
-                    int Amount4 = (WinAmount * cSlotGame.Bet);
-                    cSlotGame.WinCoins = Amount4;
+                    cSlotGame.WinCoins = WinAmount * cSlotGame.Bet;
                     return;
                 }
                 else if (ShotGlassAmount[(CurrentRow * 5) + MarkerNumber] == 0)
@@ -298,16 +297,16 @@ namespace BrideBex
                 {
                     WinAmount += ShotGlassAmount[(CurrentRow * 5) + MarkerNumber];
                 }
-                int Amount2 = (WinAmount * cSlotGame.Bet);
+                int WinCoins = WinAmount * cSlotGame.Bet;
 
-                WinText = "Won: " + Amount2 + " (" + WinAmount + "x" + cSlotGame.Bet + ")";
+                WinText = "Won: " + WinCoins + " (" + WinAmount + "x" + cSlotGame.Bet + ")";
                 CurrentRow++;
                 if (CurrentRow == 3)
                 {
                     BackgroundMusic.Stop(AudioStopOptions.AsAuthored);
                     BackgroundMusic.Dispose();
                     BackgroundMusic = null;
-                    cSlotGame.WinCoins = Amount2;
+                    cSlotGame.WinCoins = WinCoins;
                 }
             }
             LastGamePadState = GamePad.GetState(Game1.CurrentController);

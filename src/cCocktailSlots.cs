@@ -13,7 +13,7 @@ namespace BrideBex
         Cue ReelsSpin;
         Cue ReelsStop;
         Cue MoveUp;
-        ReelTypes t;
+        ReelTypes NextType;
         int CheckReel;
         public cCocktailSlots()
           : base()
@@ -129,14 +129,14 @@ namespace BrideBex
             Type2 = Order[1, ReelPosition[1]];
             Type3 = Order[2, ReelPosition[2]];
 
-            t = ReelTypes.REEL_BLANK;
+            NextType = ReelTypes.REEL_BLANK;
             CheckReel = 0;
             if (Type1 == ReelTypes.REEL_BLANK)
             {
                 CheckReel = ReelPosition[0] + 1;
                 if (CheckReel > 24) CheckReel = 0;
-                t = Order[0, CheckReel];
-                if (t == ReelTypes.REEL_MOVEUP1BAR || t == ReelTypes.REEL_MOVEUP2BAR  || t == ReelTypes.REEL_MOVEUP3BAR)
+                NextType = Order[0, CheckReel];
+                if (NextType == ReelTypes.REEL_MOVEUP1BAR || NextType == ReelTypes.REEL_MOVEUP2BAR  || NextType == ReelTypes.REEL_MOVEUP3BAR)
                 {
                     ReelPosition[0] += 1;
                     Type1 = Order[0, ReelPosition[0]];
@@ -148,8 +148,8 @@ namespace BrideBex
             {
                 CheckReel = ReelPosition[1] + 1;
                 if (CheckReel > 24) CheckReel = 0;
-                t = Order[1, CheckReel];
-                if (t == ReelTypes.REEL_MOVEUP1BAR || t == ReelTypes.REEL_MOVEUP2BAR  || t == ReelTypes.REEL_MOVEUP3BAR)
+                NextType = Order[1, CheckReel];
+                if (NextType == ReelTypes.REEL_MOVEUP1BAR || NextType == ReelTypes.REEL_MOVEUP2BAR  || NextType == ReelTypes.REEL_MOVEUP3BAR)
                 {
                     ReelPosition[1] += 1;
                     Type2 = Order[1, ReelPosition[1]];
@@ -161,8 +161,8 @@ namespace BrideBex
             {
                 CheckReel = ReelPosition[2] + 1;
                 if (CheckReel > 24) CheckReel = 0;
-                t = Order[2, CheckReel];
-                if (t == ReelTypes.REEL_MOVEUP1BAR || t == ReelTypes.REEL_MOVEUP2BAR  || t == ReelTypes.REEL_MOVEUP3BAR)
+                NextType = Order[2, CheckReel];
+                if (NextType == ReelTypes.REEL_MOVEUP1BAR || NextType == ReelTypes.REEL_MOVEUP2BAR  || NextType == ReelTypes.REEL_MOVEUP3BAR)
                 {
                     ReelPosition[2] += 1;
                     Type3 = Order[2, ReelPosition[2]];

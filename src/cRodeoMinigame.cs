@@ -38,8 +38,8 @@ namespace BrideBex
         bool DisplayPressA = true;
         string PressA = "Press % to Lasso";
         string WinText = "Good Luck!";
-        Vector2 vector1 = new Vector2(220, 124);
-        Vector2 vector2 = Vector2.Zero;
+        Vector2 RopeStart = new Vector2(220, 124);
+        Vector2 RopeEnd = Vector2.Zero;
         Vector2 MinigameTextPosition = Vector2.Zero;
 
         Cue Blip;
@@ -255,15 +255,15 @@ namespace BrideBex
                 Game1.spriteBatch.Draw(SteerImages[SteerShape[v]], Position + cMinigame.OffsetPosition, Color.White);
             }
 
-            vector1 = new Vector2(220, 124);
-            vector2 = GetSteerPosition(CurrentSteer);
-            vector2.X += 30;
-            distance = Vector2.Distance(vector1, vector2);
-            angle = (float)Math.Atan2((vector2.Y - vector1.Y),
-                                   (vector2.X - vector1.X));
-            int inty = 3;
-            Game1.spriteBatch.Draw(pixel, vector1 - new Vector2(0, inty / 2) + cMinigame.OffsetPosition, null,
-                                        Color.Tan, angle, new Vector2(0, 0.5f), new Vector2((float)distance, (float)inty),
+            RopeStart = new Vector2(220, 124);
+            RopeEnd = GetSteerPosition(CurrentSteer);
+            RopeEnd.X += 30;
+            distance = Vector2.Distance(RopeStart, RopeEnd);
+            angle = (float)Math.Atan2((RopeEnd.Y - RopeStart.Y),
+                                   (RopeEnd.X - RopeStart.X));
+            int RopeWidth = 3;
+            Game1.spriteBatch.Draw(pixel, RopeStart - new Vector2(0, RopeWidth / 2) + cMinigame.OffsetPosition, null,
+                                        Color.Tan, angle, new Vector2(0, 0.5f), new Vector2(distance, RopeWidth),
                                         SpriteEffects.None, 1);
 
             Position = GetSteerPosition(CurrentSteer) + LassoOffset;
